@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using CBNPayment.Services.Dtos;
+using Newtonsoft.Json;
+using CBNPayment.Helpers;
+using ModernHttpClient;
+using Newtonsoft.Json.Linq;
+
+namespace CBNPayment.Services
+{
+    public class CNBPaymentService : ICNBPaymentService
+    {
+        private HttpClient _client;
+        private JsonSerializer _serializer;
+        private string _baseUrl = "https://digital.canadiabank.com";
+
+
+
+        public CNBPaymentService()
+        {
+            _serializer = new JsonSerializer();
+        }
+
+        private bool InitClient()
+        {
+            if (_client == null && !string.IsNullOrEmpty(_baseUrl))
+            {
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls
+                  | SecurityProtocolType.Tls11
+                  | SecurityProtocolType.Tls12;
+
+                _client = new HttpClient(new NativeMessageHandler());
+                _client.BaseAddress = new Uri(_baseUrl);
+            }
+
+            return _client != null;
+        }
+
+        public async Task<PaymentStatusOutput> GetPaymentStatus(PaymentStatusInput input, string url, string message, string key)
+        {
+            var result = new PaymentStatusOutput();
+            try
+            {
+
+                if (InitClient())
+                {
+                    // Request
+
+                    string reqData = input.TXNREF + "|" + input.AGENT_ID + "|" + input.SECRET_CODE + "|" + input.ORG_TXNDATE;
+                    string request = "{'TXNID':'" + DateHelper.GeneratePaymentStsReqID(DateTime.Now) + "','DEVICE.INFO':'" + input.AGENT_ID + "','AGENTID':'" + input.AGENT_ID + "','SESSION.ID':'" + input.TXNREF + "','REQ.KEY':'" + input.SECRET_CODE + "','REQDATA':'" + reqData + "','RES.DATA1':'" + message + "','RES.DATA':'" + key + "'}";
+                    Uri uri = new Uri(url == null ? "" : url);
+                    var content = new StringContent(CNBEncryptionHelper.Encrypt(request, ConstantHelper.SecurityASE), Encoding.UTF8, "application/json");
+
+                    // Respone
+
+                    var response = await _client.PostAsync(uri, content);
+                    string resData = await response.Content.ReadAsStringAsync();
+
+                    string paymentDate =  "";
+                    string payerAccNo = "";
+
+                    JObject resObj = JObject.Parse(resData);
+
+                    JToken responseCode = resObj["RESPONSE.CODE"];
+                    JToken responseDesc = resObj["RESPONSE.DESC"];
+                    JToken txnRef = resObj["TXN.REF"];
+                    JToken bankRef = resObj["BANK.REF"];
+                    JToken totalCcy = resObj["TOTAL.CCY"];
+                    JToken totalAmt = resObj["TOTAL.AMT"];
+                    JToken resData1 = resObj["RES.DATA1"];
+
+                    if (resData1 != null && resData1.HasValues)
+                    {
+                        paymentDate = string.Format("{0}", resData1["PAYMENT.DATE"]); 
+                        payerAccNo = string.Format("{0}", resData1["PAYER.AC.NO"]); 
+                    }
+
+                    result.RESPONSE_CODE = string.Format("{0}", responseCode);
+                    result.RESPONSE_DESC = string.Format("{0}", responseDesc);
+                    result.TXN_REF = string.Format("{0}", txnRef);
+                    result.BANK_REF = string.Format("{0}", bankRef);
+                    result.TOTAL_CCY = string.Format("{0}", totalCcy);
+                    result.TOTAL_AMT = string.Format("{0}", totalAmt);
+
+                    result.RES_DATA1 = new ResData1 
+                    {
+                        PaymentDate = paymentDate,
+                        PayerAcNo = payerAccNo                     
+                    };
+
+                    return result;
+                }
+
+                return null;
+
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                return null;
+            }
+        }
+
+        public async Task<string> RequestPayment(PaymentRequestInput input, string url, string message, string key)
+        {
+            try
+            {
+                if (InitClient())
+                {
+                    var payload = String.Empty;
+                    foreach (var item in input.PAYLOAD_LIST)
+                    {
+                        var txnrefs = item.TXNREF;
+                        if (input.PAYLOAD_LIST.Count - 1 != input.PAYLOAD_LIST.IndexOf(item))
+                        {
+                            txnrefs += "^";
+                        }
+
+                        payload += input.CHANNEL_ID + "]" +
+                                   input.AGENT_ID + "]" +
+                                   input.SECRET_CODE + "]" +
+                                   item.DEBIT_ACT + "]" +
+                                   item.CREDIT_ACT + "]" +
+                                   item.AMOUNT + "]" +
+                                   item.TXN_TYPE + "]" +
+                                   item.REMARK + "]" +
+                                   input.VERSION + "]" +
+                                   item.FEE + "]" +
+                                   txnrefs;
+                    }
+                    var remrk = string.IsNullOrEmpty(input.REMARK) ? "PAY FOR " + input.AGENT_ID + " " + input.TXNREF : input.REMARK;
+                    var data =
+                        input.AGENT_ID + "|CND.API.GET.DATA|S0001|" +
+                        input.TXNREF + "|" +
+                        input.TOTAL_AMOUNT + "|" +
+                        input.CURRENCY + "|" +
+                        remrk + "|||||" +
+                        payload;
+
+                    var request = "{'TXNID':'" + DateHelper.GeneratePaymentReqID(DateTime.Now) + "','DEVICE.INFO':'" + input.AGENT_ID + "','AGENTID':'" + input.AGENT_ID + "','SESSION.ID':'" + input.TXNREF + "','REQ.KEY':'" + input.SECRET_CODE + "','REQDATA':'" + data + "','RES.DATA1':'" + message + "','RES.DATA':'" + key + "'}";
+                    Uri uri = new Uri(url == null ? "" : url);
+                    var content = new StringContent(CNBEncryptionHelper.Encrypt(request, ConstantHelper.SecurityASE), Encoding.UTF8, "application/json");
+                    var response = await _client.PostAsync(uri, content);
+
+                    using (var streamRespones = await response.Content.ReadAsStreamAsync())
+                    {
+                        using (var reader = new StreamReader(streamRespones))
+                        using (var jsonReadr = new JsonTextReader(reader))
+                        {
+                            var results = _serializer.Deserialize<PaymentRequestOutput>(jsonReadr);
+                            return results.ResData.Split(new char[] { '|' })[2];
+                        }
+                    }
+                }
+
+                return null;
+
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                return null;
+            }
+        }
+
+        public void Dispose()
+        {
+            if (_client != null)
+            {
+                _client.Dispose();
+            }
+        }
+
+    }
+}

@@ -1,0 +1,8 @@
+using Newtonsoft.Json;
+
+namespace CBNPayment.ApiClients.Dtos
+{
+    public class ApiOutput
+    {
+    }
+}
