@@ -14,7 +14,7 @@ namespace CBNPayment.Helpers
         public static string GeneratePaymentStsReqID(this DateTime date)
         {
             var random = new Random();
-            return (DateTime.Now.ToString("yyyyMMddHHmmssfff") + random.Next(700));
+            return (date.ToString("yyyyMMddHHmmssfff") + random.Next(700));
         }
     }
 }
