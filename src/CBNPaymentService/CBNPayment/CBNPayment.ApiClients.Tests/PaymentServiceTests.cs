@@ -42,7 +42,7 @@ namespace CBNPayment.ApiClients.Tests
                 SECRET_CODE = "SECRET", AGENT_ID = "AGENT1", VERSION = "1",
                 PAYLOAD_LIST = new List<PaymentPayloadInput>
                 {
-                    new PaymentPayloadInput { DEBIT_ACT = "D1", CREDIT_ACT = "C1", AMOUNT = "10.00", TXN_TYPE = "AC", TXNREF = "I1", FEE = "0", REMARK = "first" },
+                    new PaymentPayloadInput { DEBIT_ACT = "D1", CREDIT_ACT = "C1", AMOUNT = "10.00", TXN_TYPE = "AC", TXNREF = "I1", FEE = "0", REMARK = "Bob's first" },
                     new PaymentPayloadInput { DEBIT_ACT = "D2", CREDIT_ACT = "C2", AMOUNT = "5.50", TXN_TYPE = "AC", TXNREF = "I2", FEE = "0", REMARK = "second" }
                 }
             };
@@ -56,7 +56,7 @@ namespace CBNPayment.ApiClients.Tests
         private Task<PaymentStatusOutput> GetPaymentStatus(string txnRef)
         {
             var input = new PaymentStatusInput { TXNREF = txnRef, AGENT_ID = "AGENT1", SECRET_CODE = "SECRET", ORG_TXNDATE = "20261210" };
-            return _service.GetPaymentStatus(input, _bank.Address + "/" + RestApi.GetPaymentStatus, "message", "key");
+            return _service.GetPaymentStatus(input, _bank.Address + "/" + RestApi.GetPaymentStatus, "the payer's message", "key");
         }
 
         [Fact]
@@ -67,7 +67,7 @@ namespace CBNPayment.ApiClients.Tests
             var kept = _bank.Payments["T1"];
             Assert.Equal(kept.BankRef, bankRef);
             Assert.Equal("PAY FOR AGENT1 T1", kept.ReqData.Split('|')[6]);
-            Assert.EndsWith("|MOBILE]AGENT1]SECRET]D1]C1]10.00]AC]first]1]0]I1^MOBILE]AGENT1]SECRET]D2]C2]5.50]AC]second]1]0]I2", kept.ReqData);
+            Assert.EndsWith("|MOBILE]AGENT1]SECRET]D1]C1]10.00]AC]Bob's first]1]0]I1^MOBILE]AGENT1]SECRET]D2]C2]5.50]AC]second]1]0]I2", kept.ReqData);
         }
 
         [Fact]
@@ -88,10 +88,16 @@ namespace CBNPayment.ApiClients.Tests
         }
 
         [Fact]
-        public async Task ANullUrlGivesNull()
+        public async Task ARequestThatCantBeSentThrows()
         {
-            Assert.Null(await _service.RequestPayment(Input("T3"), null, "message", "key"));
-            Assert.Null(await _service.GetPaymentStatus(new PaymentStatusInput(), null, "message", "key"));
+            await Assert.ThrowsAsync<UriFormatException>(() => _service.RequestPayment(Input("T3"), null, "message", "key"));
+            await Assert.ThrowsAsync<UriFormatException>(() => _service.GetPaymentStatus(new PaymentStatusInput(), null, "message", "key"));
+
+            var input = Input("T4");
+            input.PAYLOAD_LIST[1].REMARK = "x]1]0]I2^MOBILE]AGENT1]SECRET]D2]C9]900.00";
+            await Assert.ThrowsAsync<ArgumentException>(() => _service.RequestPayment(input, _bank.Address + "/" + RestApi.RequestPayment, "message", "key"));
+            Assert.False(_bank.Payments.ContainsKey("T4"));
+            await Assert.ThrowsAsync<ArgumentException>(() => GetPaymentStatus("T2|AGENT1"));
         }
     }
 }

@@ -50,8 +50,9 @@ namespace CBNPayment.Services
                 {
                     // Request
 
+                    CheckFields("|", input.TXNREF, input.AGENT_ID, input.SECRET_CODE, input.ORG_TXNDATE);
                     string reqData = input.TXNREF + "|" + input.AGENT_ID + "|" + input.SECRET_CODE + "|" + input.ORG_TXNDATE;
-                    string request = "{'TXNID':'" + DateHelper.GeneratePaymentStsReqID(DateTime.Now) + "','DEVICE.INFO':'" + input.AGENT_ID + "','AGENTID':'" + input.AGENT_ID + "','SESSION.ID':'" + input.TXNREF + "','REQ.KEY':'" + input.SECRET_CODE + "','REQDATA':'" + reqData + "','RES.DATA1':'" + message + "','RES.DATA':'" + key + "'}";
+                    string request = "{'TXNID':" + JsonConvert.ToString(DateHelper.GeneratePaymentStsReqID(DateTime.Now), '\'') + ",'DEVICE.INFO':" + JsonConvert.ToString(input.AGENT_ID, '\'') + ",'AGENTID':" + JsonConvert.ToString(input.AGENT_ID, '\'') + ",'SESSION.ID':" + JsonConvert.ToString(input.TXNREF, '\'') + ",'REQ.KEY':" + JsonConvert.ToString(input.SECRET_CODE, '\'') + ",'REQDATA':" + JsonConvert.ToString(reqData, '\'') + ",'RES.DATA1':" + JsonConvert.ToString(message, '\'') + ",'RES.DATA':" + JsonConvert.ToString(key, '\'') + "}";
                     Uri uri = new Uri(url == null ? "" : url);
                     var content = new StringContent(CNBEncryptionHelper.Encrypt(request, ConstantHelper.SecurityASE), Encoding.UTF8, "application/json");
 
@@ -101,7 +102,7 @@ namespace CBNPayment.Services
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
-                return null;
+                throw;
             }
         }
 
@@ -114,6 +115,7 @@ namespace CBNPayment.Services
                     var payload = String.Empty;
                     foreach (var item in input.PAYLOAD_LIST)
                     {
+                        CheckFields("|]^", input.CHANNEL_ID, input.AGENT_ID, input.SECRET_CODE, item.DEBIT_ACT, item.CREDIT_ACT, item.AMOUNT, item.TXN_TYPE, item.REMARK, input.VERSION, item.FEE, item.TXNREF);
                         var txnrefs = item.TXNREF;
                         if (input.PAYLOAD_LIST.Count - 1 != input.PAYLOAD_LIST.IndexOf(item))
                         {
@@ -133,6 +135,7 @@ namespace CBNPayment.Services
                                    txnrefs;
                     }
                     var remrk = string.IsNullOrEmpty(input.REMARK) ? "PAY FOR " + input.AGENT_ID + " " + input.TXNREF : input.REMARK;
+                    CheckFields("|", input.AGENT_ID, input.TXNREF, input.TOTAL_AMOUNT, input.CURRENCY, remrk);
                     var data =
                         input.AGENT_ID + "|CND.API.GET.DATA|S0001|" +
                         input.TXNREF + "|" +
@@ -141,7 +144,7 @@ namespace CBNPayment.Services
                         remrk + "|||||" +
                         payload;
 
-                    var request = "{'TXNID':'" + DateHelper.GeneratePaymentReqID(DateTime.Now) + "','DEVICE.INFO':'" + input.AGENT_ID + "','AGENTID':'" + input.AGENT_ID + "','SESSION.ID':'" + input.TXNREF + "','REQ.KEY':'" + input.SECRET_CODE + "','REQDATA':'" + data + "','RES.DATA1':'" + message + "','RES.DATA':'" + key + "'}";
+                    var request = "{'TXNID':" + JsonConvert.ToString(DateHelper.GeneratePaymentReqID(DateTime.Now), '\'') + ",'DEVICE.INFO':" + JsonConvert.ToString(input.AGENT_ID, '\'') + ",'AGENTID':" + JsonConvert.ToString(input.AGENT_ID, '\'') + ",'SESSION.ID':" + JsonConvert.ToString(input.TXNREF, '\'') + ",'REQ.KEY':" + JsonConvert.ToString(input.SECRET_CODE, '\'') + ",'REQDATA':" + JsonConvert.ToString(data, '\'') + ",'RES.DATA1':" + JsonConvert.ToString(message, '\'') + ",'RES.DATA':" + JsonConvert.ToString(key, '\'') + "}";
                     Uri uri = new Uri(url == null ? "" : url);
                     var content = new StringContent(CNBEncryptionHelper.Encrypt(request, ConstantHelper.SecurityASE), Encoding.UTF8, "application/json");
                     var response = await _client.PostAsync(uri, content);
@@ -163,7 +166,19 @@ namespace CBNPayment.Services
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
-                return null;
+                throw;
+            }
+        }
+
+        // REQDATA has no escape for its delimiters (| between fields, ] and ^ in the payload), so a field must not hold one.
+        private static void CheckFields(string delimiters, params string[] fields)
+        {
+            foreach (var field in fields)
+            {
+                if (field != null && field.IndexOfAny(delimiters.ToCharArray()) >= 0)
+                {
+                    throw new ArgumentException("A field of the request holds one of the delimiters " + delimiters);
+                }
             }
         }
 
