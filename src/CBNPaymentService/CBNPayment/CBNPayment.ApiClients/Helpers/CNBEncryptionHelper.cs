@@ -9,10 +9,9 @@ namespace CBNPayment.Helpers
     {
         private static byte[] keybytes = new byte[16];
 
-        private static void SetSecretkeys(string keyvalue)
+        private static void SetSecretKey(string keyvalue)
         {                        
             byte[] kbytes = Encoding.Default.GetBytes(keyvalue);
-            keyvalue = Encoding.UTF8.GetString(kbytes);
 
             var sha1 = new SHA1Managed();
             Array.Copy(sha1.ComputeHash(kbytes), keybytes, 16);
@@ -20,7 +19,7 @@ namespace CBNPayment.Helpers
 
         public static string Encrypt(string plainText, string keyValue)
         {
-            SetSecretkeys(keyValue);
+            SetSecretKey(keyValue);
             byte[] encrypted;
 
             using (var aes = new AesManaged())
@@ -41,15 +40,13 @@ namespace CBNPayment.Helpers
                 }
             }
 
-            var encbase64String = Convert.ToBase64String(encrypted);
-
-            return encbase64String;
+            return Convert.ToBase64String(encrypted);
         }
 
 
-        public static string Decrypt(string plainText, string keyValue)
+        public static string Decrypt(string cipherText, string keyValue)
         {
-            SetSecretkeys(keyValue);
+            SetSecretKey(keyValue);
 
             string plaintext = null;
 
@@ -59,9 +56,9 @@ namespace CBNPayment.Helpers
                 aes.Mode = CipherMode.ECB;
                 aes.Padding = PaddingMode.PKCS7;
 
-                byte[] bytes = Convert.FromBase64String(plainText);
+                byte[] bytes = Convert.FromBase64String(cipherText);
 
-                // Create a decrytor to perform the stream transform.
+                // Create a decryptor to perform the stream transform.
                 ICryptoTransform decryptor = aes.CreateDecryptor();
                 using (MemoryStream msDecrypt = new MemoryStream(bytes))
                 {
