@@ -56,7 +56,7 @@ namespace CBNPayment.Services
                     Uri uri = new Uri(url == null ? "" : url);
                     var content = new StringContent(CNBEncryptionHelper.Encrypt(request, ConstantHelper.SecurityASE), Encoding.UTF8, "application/json");
 
-                    // Respone
+                    // Response
 
                     var response = await _client.PostAsync(uri, content);
                     string resData = await response.Content.ReadAsStringAsync();
@@ -134,14 +134,14 @@ namespace CBNPayment.Services
                                    item.FEE + "]" +
                                    txnrefs;
                     }
-                    var remrk = string.IsNullOrEmpty(input.REMARK) ? "PAY FOR " + input.AGENT_ID + " " + input.TXNREF : input.REMARK;
-                    CheckFields("|", input.AGENT_ID, input.TXNREF, input.TOTAL_AMOUNT, input.CURRENCY, remrk);
+                    var remark = string.IsNullOrEmpty(input.REMARK) ? "PAY FOR " + input.AGENT_ID + " " + input.TXNREF : input.REMARK;
+                    CheckFields("|", input.AGENT_ID, input.TXNREF, input.TOTAL_AMOUNT, input.CURRENCY, remark);
                     var data =
                         input.AGENT_ID + "|CND.API.GET.DATA|S0001|" +
                         input.TXNREF + "|" +
                         input.TOTAL_AMOUNT + "|" +
                         input.CURRENCY + "|" +
-                        remrk + "|||||" +
+                        remark + "|||||" +
                         payload;
 
                     var request = "{'TXNID':" + JsonConvert.ToString(DateHelper.GeneratePaymentReqID(DateTime.Now), '\'') + ",'DEVICE.INFO':" + JsonConvert.ToString(input.AGENT_ID, '\'') + ",'AGENTID':" + JsonConvert.ToString(input.AGENT_ID, '\'') + ",'SESSION.ID':" + JsonConvert.ToString(input.TXNREF, '\'') + ",'REQ.KEY':" + JsonConvert.ToString(input.SECRET_CODE, '\'') + ",'REQDATA':" + JsonConvert.ToString(data, '\'') + ",'RES.DATA1':" + JsonConvert.ToString(message, '\'') + ",'RES.DATA':" + JsonConvert.ToString(key, '\'') + "}";
@@ -149,13 +149,13 @@ namespace CBNPayment.Services
                     var content = new StringContent(CNBEncryptionHelper.Encrypt(request, ConstantHelper.SecurityASE), Encoding.UTF8, "application/json");
                     var response = await _client.PostAsync(uri, content);
 
-                    using (var streamRespones = await response.Content.ReadAsStreamAsync())
+                    using (var responseStream = await response.Content.ReadAsStreamAsync())
                     {
-                        using (var reader = new StreamReader(streamRespones))
-                        using (var jsonReadr = new JsonTextReader(reader))
+                        using (var reader = new StreamReader(responseStream))
+                        using (var jsonReader = new JsonTextReader(reader))
                         {
-                            var results = _serializer.Deserialize<PaymentRequestOutput>(jsonReadr);
-                            return results.ResData.Split(new char[] { '|' })[2];
+                            var results = _serializer.Deserialize<PaymentRequestOutput>(jsonReader);
+                            return results.ResData.Split('|')[2];
                         }
                     }
                 }
