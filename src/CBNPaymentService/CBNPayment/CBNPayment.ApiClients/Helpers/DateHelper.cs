@@ -1,5 +1,4 @@
 using System;
-using System.Linq.Expressions;
 
 namespace CBNPayment.Helpers
 {
@@ -8,13 +7,13 @@ namespace CBNPayment.Helpers
         public static string GeneratePaymentReqID(this DateTime date)
         {
             var random = new Random();
-            return (date.ToString("yyyyMMddHHmmssfff") + random.Next(99));
+            return date.ToString("yyyyMMddHHmmssfff") + random.Next(99);
         }
 
         public static string GeneratePaymentStsReqID(this DateTime date)
         {
             var random = new Random();
-            return (date.ToString("yyyyMMddHHmmssfff") + random.Next(700));
+            return date.ToString("yyyyMMddHHmmssfff") + random.Next(700);
         }
     }
 }
