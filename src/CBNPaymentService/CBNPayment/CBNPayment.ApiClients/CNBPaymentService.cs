@@ -52,7 +52,7 @@ namespace CBNPayment.Services
 
                     CheckFields("|", input.TXNREF, input.AGENT_ID, input.SECRET_CODE, input.ORG_TXNDATE);
                     string reqData = input.TXNREF + "|" + input.AGENT_ID + "|" + input.SECRET_CODE + "|" + input.ORG_TXNDATE;
-                    string request = "{'TXNID':" + JsonConvert.ToString(DateHelper.GeneratePaymentStsReqID(DateTime.Now), '\'') + ",'DEVICE.INFO':" + JsonConvert.ToString(input.AGENT_ID, '\'') + ",'AGENTID':" + JsonConvert.ToString(input.AGENT_ID, '\'') + ",'SESSION.ID':" + JsonConvert.ToString(input.TXNREF, '\'') + ",'REQ.KEY':" + JsonConvert.ToString(input.SECRET_CODE, '\'') + ",'REQDATA':" + JsonConvert.ToString(reqData, '\'') + ",'RES.DATA1':" + JsonConvert.ToString(message, '\'') + ",'RES.DATA':" + JsonConvert.ToString(key, '\'') + "}";
+                    string request = BuildRequest(DateHelper.GeneratePaymentStsReqID(DateTime.Now), input.AGENT_ID, input.TXNREF, input.SECRET_CODE, reqData, message, key);
                     Uri uri = new Uri(url == null ? "" : url);
                     var content = new StringContent(CNBEncryptionHelper.Encrypt(request, ConstantHelper.SecurityASE), Encoding.UTF8, "application/json");
 
@@ -144,7 +144,7 @@ namespace CBNPayment.Services
                         remark + "|||||" +
                         payload;
 
-                    var request = "{'TXNID':" + JsonConvert.ToString(DateHelper.GeneratePaymentReqID(DateTime.Now), '\'') + ",'DEVICE.INFO':" + JsonConvert.ToString(input.AGENT_ID, '\'') + ",'AGENTID':" + JsonConvert.ToString(input.AGENT_ID, '\'') + ",'SESSION.ID':" + JsonConvert.ToString(input.TXNREF, '\'') + ",'REQ.KEY':" + JsonConvert.ToString(input.SECRET_CODE, '\'') + ",'REQDATA':" + JsonConvert.ToString(data, '\'') + ",'RES.DATA1':" + JsonConvert.ToString(message, '\'') + ",'RES.DATA':" + JsonConvert.ToString(key, '\'') + "}";
+                    var request = BuildRequest(DateHelper.GeneratePaymentReqID(DateTime.Now), input.AGENT_ID, input.TXNREF, input.SECRET_CODE, data, message, key);
                     Uri uri = new Uri(url == null ? "" : url);
                     var content = new StringContent(CNBEncryptionHelper.Encrypt(request, ConstantHelper.SecurityASE), Encoding.UTF8, "application/json");
                     var response = await _client.PostAsync(uri, content);
@@ -168,6 +168,12 @@ namespace CBNPayment.Services
                 Console.WriteLine(ex);
                 throw;
             }
+        }
+
+        // The request both calls post: a single-quoted JSON object whose values are escaped.
+        private static string BuildRequest(string txnId, string agentId, string txnRef, string secretCode, string reqData, string message, string key)
+        {
+            return "{'TXNID':" + JsonConvert.ToString(txnId, '\'') + ",'DEVICE.INFO':" + JsonConvert.ToString(agentId, '\'') + ",'AGENTID':" + JsonConvert.ToString(agentId, '\'') + ",'SESSION.ID':" + JsonConvert.ToString(txnRef, '\'') + ",'REQ.KEY':" + JsonConvert.ToString(secretCode, '\'') + ",'REQDATA':" + JsonConvert.ToString(reqData, '\'') + ",'RES.DATA1':" + JsonConvert.ToString(message, '\'') + ",'RES.DATA':" + JsonConvert.ToString(key, '\'') + "}";
         }
 
         // REQDATA has no escape for its delimiters (| between fields, ] and ^ in the payload), so a field must not hold one.
